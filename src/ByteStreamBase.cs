@@ -10,6 +10,10 @@ internal abstract partial class ByteStreamBase : IDisposable
 
     public abstract void SetLength(long length);
 
+    public abstract int Read(byte[] buffer, int offset, int count);
+
+    public abstract void Write(byte[] buffer, int offset, int count);
+
     protected ByteStreamBase()
     {
     }

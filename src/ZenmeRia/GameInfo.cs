@@ -58,6 +58,25 @@ namespace ZenmeRia
     }
 
     /// <summary>
+    /// The installed client version and the ids of the processes running in client slots 0 and 1,
+    /// kept in clientdata.mgd.
+    /// </summary>
+    public struct ClientData
+    {
+        [JsonProperty(PropertyName = "client_main_version")]
+        public string client_main_version { get; set; }
+
+        [JsonProperty(PropertyName = "client_sub_version")]
+        public string client_sub_version { get; set; }
+
+        [JsonProperty(PropertyName = "one_process_id")]
+        public string one_process_id { get; set; }
+
+        [JsonProperty(PropertyName = "two_process_id")]
+        public string two_process_id { get; set; }
+    }
+
+    /// <summary>
     /// Reads and writes the per-game and client JSON files in the "ZenmeRia" folder under
     /// local app data.
     /// </summary>

@@ -554,6 +554,8 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
     {
         StrFirstClient = RegionManager.GetString(16);
         StrSecondClient = RegionManager.GetString(15);
+        StrBtnOption = RegionManager.GetString(50);
+        StrBtnCommunity = RegionManager.GetString(51);
     }
 
     public override void UpdateFontFamily(string strFontPath)
@@ -607,8 +609,8 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
     }
 
     /// <summary>
-    /// Visibility is reset first so exactly one of the client button or the update button is shown:
-    /// the client button only when the status is Complete.
+    /// Visibility is reset first so either the two client buttons or the update button are shown:
+    /// the client buttons only when the status is Complete.
     /// </summary>
     public void UpdateButtonState(App.LAUNCHER_STATUS launcherStatus)
     {
@@ -623,6 +625,7 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
         if (launcherStatus == App.LAUNCHER_STATUS.Complete)
         {
             BtnVisibleClientFirst = true;
+            BtnVisibleClientSecond = true;
         }
         else
         {
