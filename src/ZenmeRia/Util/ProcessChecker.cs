@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Runtime.CompilerServices;
 
 namespace ZenmeRia.Util
@@ -57,8 +56,7 @@ namespace ZenmeRia.Util
             Process process = new Process();
             process.StartInfo = new ProcessStartInfo(exePath, arguments)
             {
-                UseShellExecute = false,
-                WorkingDirectory = Path.GetDirectoryName(exePath)
+                UseShellExecute = false
             };
             process.EnableRaisingEvents = true;
             process.Exited += exited;
