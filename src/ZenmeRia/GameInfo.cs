@@ -169,11 +169,20 @@ namespace ZenmeRia
 
                     if (_bytes == "")
                         return false;
-                    // A lone backslash would be read as a JSON escape, so a value like C:\Game
-                    // would fail to parse. After this it reads as C:/Game.
-                    _bytes = _bytes.Replace('\\', '/');
-
-                    JObject obj = JObject.Parse(_bytes);
+                    // A lone backslash would be read as a JSON escape, so a hand-written value
+                    // like C:\Game would fail to parse; only then is the text read again with
+                    // each backslash as a slash, giving C:/Game. Escapes written by
+                    // WriteGameData stay as they are.
+                    JObject obj;
+                    try
+                    {
+                        obj = JObject.Parse(_bytes);
+                    }
+                    catch (JsonReaderException)
+                    {
+                        _bytes = _bytes.Replace('\\', '/');
+                        obj = JObject.Parse(_bytes);
+                    }
                     InitGameData(ref outData, obj);
                 }
                 else

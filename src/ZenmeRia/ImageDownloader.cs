@@ -69,10 +69,10 @@ namespace ZenmeRia
                 WebRequest request = WebRequest.Create(new Uri(imgURL, UriKind.Absolute));
 
                 request.Timeout = -1;
-                WebResponse wr = request.GetResponse();
+                using WebResponse wr = request.GetResponse();
 
-                System.IO.Stream s = wr.GetResponseStream();
-                System.IO.BinaryReader br = new System.IO.BinaryReader(s);
+                using System.IO.Stream s = wr.GetResponseStream();
+                using System.IO.BinaryReader br = new System.IO.BinaryReader(s);
                 System.IO.MemoryStream ms = new System.IO.MemoryStream();
 
                 byte[] chunk = new byte[chunkSize];

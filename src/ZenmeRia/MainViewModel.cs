@@ -787,7 +787,7 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
                 _versionTick.Start();
                 // This second timer polls the status left by the version timer until it settles on
                 // NeedClientInstall, NeedUpdate or Complete; it keeps ticking while the status is
-                // any other value, including after a failed request.
+                // any other value, including while a failed request is retried.
                 DispatcherTimer timerCheckVer = new DispatcherTimer();
                 timerCheckVer.Tick += delegate
                 {
@@ -937,7 +937,7 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
             case App.LAUNCHER_STATUS.GetLauncherVersion_Wait:
                 break;
             // A failed launcher-version request is retried on the next tick with no delay or retry
-            // limit.
+            // limit; a failed game-version request goes back to GetVersion in the same way.
             case App.LAUNCHER_STATUS.GetLauncherVersion_Failed:
                 App.LauncherStatus = App.LAUNCHER_STATUS.GetLauncherVersion_Wait;
                 CheckLauncherVersion();
@@ -1140,6 +1140,7 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
                     string objectString2 = MirUtil.GetObject(jObject, "Code");
                     string objectString3 = MirUtil.GetObject(jObject, "Msg");
                     App.ShowCommonPopup($"{objectString2}\n{objectString3}", PopupCommon.ButtonType.BtnOne);
+                    Failed_GetLauncherVersion();
                 }
             }
             else
@@ -1173,6 +1174,7 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
         catch (Exception)
         {
             App.ShowCommonPopup($"{RegionManager.GetString(38)}", PopupCommon.ButtonType.BtnOne);
+            App.LauncherStatus = App.LAUNCHER_STATUS.GetVersion;
         }
     }
 
@@ -1194,16 +1196,19 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
                     string objectString = MirUtil.GetObject(jObject, "Code");
                     string objectString2 = MirUtil.GetObject(jObject, "Msg");
                     App.ShowCommonPopup($"{objectString}\n{objectString2}", PopupCommon.ButtonType.BtnOne);
+                    App.LauncherStatus = App.LAUNCHER_STATUS.GetVersion;
                 }
             }
             else
             {
                 App.ShowCommonPopup(api.ErrorMsg, PopupCommon.ButtonType.BtnOne);
+                App.LauncherStatus = App.LAUNCHER_STATUS.GetVersion;
             }
         }
         catch (Exception ex)
         {
             App.ShowCommonPopup(string.Format("{0}({1})", RegionManager.GetString(42), ex), PopupCommon.ButtonType.BtnOne);
+            App.LauncherStatus = App.LAUNCHER_STATUS.GetVersion;
         }
     }
 
