@@ -15,16 +15,15 @@ internal static class Ascii85
             throw new Exception();
         }
         using MemoryStream memoryStream = new MemoryStream(text.Length * 4 / 5);
-        int num = 0;
-        uint num2 = 0u;
-        string input = text;
-        foreach (char c in input)
+        int digitCount = 0;
+        uint groupValue = 0u;
+        foreach (char c in text)
         {
             // 'z' means four zero bytes only at the start of a group. Anywhere else it is outside
             // '!'..'u' and throws.
-            if (c == 'z' && num == 0)
+            if (c == 'z' && digitCount == 0)
             {
-                WriteBytes(memoryStream, num2, 0);
+                WriteBytes(memoryStream, groupValue, 0);
                 continue;
             }
             if (c < '!' || c > 'u')
@@ -33,29 +32,29 @@ internal static class Ascii85
             }
             // Checked arithmetic makes a group whose value is above uint.MaxValue throw
             // OverflowException instead of wrapping.
-            num2 = checked(num2 + (uint)((long)powersOf85[num] * (long)(ulong)(c - 33)));
-            num++;
-            if (num == 5)
+            groupValue = checked(groupValue + powersOf85[digitCount] * (uint)(c - 33));
+            digitCount++;
+            if (digitCount == 5)
             {
-                WriteBytes(memoryStream, num2, 0);
-                num = 0;
-                num2 = 0u;
+                WriteBytes(memoryStream, groupValue, 0);
+                digitCount = 0;
+                groupValue = 0u;
             }
         }
         // A single leftover character cannot encode a byte, so it is rejected.
-        if (num == 1)
+        if (digitCount == 1)
         {
             throw new Exception();
         }
-        if (num > 1)
+        if (digitCount > 1)
         {
             // The final group is padded with digit 84 and then n leftover characters yield n - 1
             // bytes. For example, 3 characters give 2 bytes.
-            for (int i = num; i < 5; i++)
+            for (int i = digitCount; i < 5; i++)
             {
-                num2 = checked(num2 + 84 * powersOf85[i]);
+                groupValue = checked(groupValue + 84 * powersOf85[i]);
             }
-            WriteBytes(memoryStream, num2, 5 - num);
+            WriteBytes(memoryStream, groupValue, 5 - digitCount);
         }
         return memoryStream.ToArray();
     }

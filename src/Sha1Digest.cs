@@ -63,14 +63,14 @@ internal sealed class Sha1Digest
     {
         // A negative length is treated as zero, so nothing is read and byteCount does not change.
         length = Math.Max(0, length);
-        int num = 0;
+        int index = 0;
         // A word left unfinished by an earlier call is completed first, so later bulk words stay
         // aligned to 4 bytes.
         if (wordBufferOffset != 0)
         {
-            while (num < length)
+            while (index < length)
             {
-                wordBuffer[wordBufferOffset++] = input[offset + num++];
+                wordBuffer[wordBufferOffset++] = input[offset + index++];
                 if (wordBufferOffset == 4)
                 {
                     LoadWord(wordBuffer, 0);
@@ -82,13 +82,13 @@ internal sealed class Sha1Digest
         // Masking with int.MaxValue - 3 clears the low two bits, so only whole words are loaded
         // here. For example, 10 remaining bytes load two words and leave 2 bytes for the tail
         // loop.
-        for (int num2 = (length - num & int.MaxValue - 3) + num; num < num2; num += 4)
+        for (int wholeWordsEnd = (length - index & int.MaxValue - 3) + index; index < wholeWordsEnd; index += 4)
         {
-            LoadWord(input, offset + num);
+            LoadWord(input, offset + index);
         }
-        while (num < length)
+        while (index < length)
         {
-            wordBuffer[wordBufferOffset++] = input[offset + num++];
+            wordBuffer[wordBufferOffset++] = input[offset + index++];
         }
         byteCount += length;
     }
@@ -141,9 +141,7 @@ internal sealed class Sha1Digest
     public void LoadWord(byte[] input, int offset)
     {
         words[wordOffset] = ReadUInt32BigEndian(input, offset);
-        int num = wordOffset + 1;
-        wordOffset = num;
-        if (num == 16)
+        if (++wordOffset == 16)
         {
             ProcessBlock();
         }
