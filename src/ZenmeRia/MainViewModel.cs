@@ -88,16 +88,16 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
             if (api.ResultString != "-1")
             {
                 JObject jObject = JObject.Parse(api.ResultString);
-                if (int.Parse(jObject["Code"]!.ToString()) == 200)
+                if (int.Parse(jObject["Code"].ToString()) == 200)
                 {
                     // Both lists are cleared only after a 200 response, so the cached images stay
                     // shown when the request fails.
                     _bgList.Clear();
                     _BGImageList.Clear();
-                    string objectString = MirUtil.GetObject(jObject, "ImageFileData");
-                    if (!objectString.Equals(string.Empty))
+                    string imageFileData = MirUtil.GetObject(jObject, "ImageFileData");
+                    if (!imageFileData.Equals(string.Empty))
                     {
-                        _bgList.AddRange(JsonConvert.DeserializeObject<List<string>>(objectString));
+                        _bgList.AddRange(JsonConvert.DeserializeObject<List<string>>(imageFileData));
                     }
 
                     if (_bgList.Count > 0)
@@ -119,15 +119,15 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
                 }
                 else
                 {
-                    string objectString2 = MirUtil.GetObject(jObject, "Code");
-                    string objectString3 = MirUtil.GetObject(jObject, "Msg");
-                    App.ShowCommonPopup($"{objectString2}\n{objectString3}", PopupCommon.ButtonType.BtnOne);
+                    string code = MirUtil.GetObject(jObject, "Code");
+                    string msg = MirUtil.GetObject(jObject, "Msg");
+                    App.ShowCommonPopup($"{code}\n{msg}", PopupCommon.ButtonType.BtnOne);
                 }
             }
         }
         catch (Exception)
         {
-            App.ShowCommonPopup($"{RegionManager.GetString(38)}", PopupCommon.ButtonType.BtnOne);
+            App.ShowCommonPopup(RegionManager.GetString(38), PopupCommon.ButtonType.BtnOne);
         }
     }
 
@@ -163,35 +163,31 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
 
     public void LoadCacheImage()
     {
-        string launcherInstallPath = MirUtil.GetLauncherInstallPath();
-        string path = launcherInstallPath + "cache";
-        string text = string.Empty;
+        string cachePath = MirUtil.GetLauncherInstallPath() + "cache";
         try
         {
-            if (!Directory.Exists(path))
+            if (!Directory.Exists(cachePath))
             {
                 return;
             }
 
-            string[] files = Directory.GetFiles(path);
+            string[] files = Directory.GetFiles(cachePath);
             if (files.Length == 0)
             {
                 return;
             }
 
             _BGImageList.Clear();
-            string[] array = files;
-            foreach (string text2 in array)
+            foreach (string file in files)
             {
-                text = text2;
                 // Any file whose path contains "png" anywhere is loaded; other files in the cache
                 // folder are skipped.
-                if (!text2.Contains("png"))
+                if (!file.Contains("png"))
                 {
                     continue;
                 }
 
-                byte[] imageData = File.ReadAllBytes(text2);
+                byte[] imageData = File.ReadAllBytes(file);
                 BitmapImage bitmapImage = LoadImage(imageData);
                 if (bitmapImage != null)
                 {
@@ -208,26 +204,24 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
     {
         // The file name is the last segment after '/', so images from different server folders
         // with the same name share one cache file.
-        string[] array = localFilePath.Split('/');
-        _ = array[array.Length - 2];
-        string fileName = array[array.Length - 1];
-        string launcherInstallPath = MirUtil.GetLauncherInstallPath() + "cache";
-        string text = MirUtil.GetLauncherInstallPath() + "cache\\" + fileName;
+        string[] pathParts = localFilePath.Split('/');
+        string fileName = pathParts[pathParts.Length - 1];
+        string cachePath = MirUtil.GetLauncherInstallPath() + "cache";
+        string filePath = MirUtil.GetLauncherInstallPath() + "cache\\" + fileName;
         try
         {
-            if (!Directory.Exists(launcherInstallPath))
+            if (!Directory.Exists(cachePath))
             {
-                Directory.CreateDirectory(launcherInstallPath);
+                Directory.CreateDirectory(cachePath);
             }
 
             // An existing cache file is replaced only after its lock is released; if it stays
             // locked the new image is not saved but is still shown.
-            if (File.Exists(text))
+            if (File.Exists(filePath))
             {
-                bool flag = MirUtil.WaitFileUnLock(text);
-                if (flag)
+                if (MirUtil.WaitFileUnLock(filePath))
                 {
-                    File.Delete(text);
+                    File.Delete(filePath);
                 }
                 else
                 {
@@ -237,12 +231,12 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
 
             PngBitmapEncoder pngBitmapEncoder = new PngBitmapEncoder();
             pngBitmapEncoder.Frames.Add(BitmapFrame.Create(image));
-            using FileStream stream = new FileStream(text, FileMode.Create);
+            using FileStream stream = new FileStream(filePath, FileMode.Create);
             pngBitmapEncoder.Save(stream);
         }
-        catch (Exception ex2)
+        catch (Exception ex)
         {
-            App.ShowCommonPopup(ex2.Message, PopupCommon.ButtonType.BtnOne);
+            App.ShowCommonPopup(ex.Message, PopupCommon.ButtonType.BtnOne);
         }
     }
 
@@ -471,38 +465,38 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
         {
             if (n != null)
             {
-                string a = n.ToString();
-                if (a == "BtnClient0")
+                string command = n.ToString();
+                if (command == "BtnClient0")
                 {
                     StartGameRun(1);
                 }
-                else if (a == "BtnClient1")
+                else if (command == "BtnClient1")
                 {
                     StartGameRun(2);
                 }
-                else if (a == "BtnUpdate")
+                else if (command == "BtnUpdate")
                 {
                     OnStartUpdate();
                 }
-                else if (a == "BtnTitle")
+                else if (command == "BtnTitle")
                 {
                     if (WindowManager.Instance.GetContentcontrol(WindowManager.EWindowType.MainWindow) is MainWindow mainWindow)
                     {
                         mainWindow.DragMove();
                     }
                 }
-                else if (a == "BtnDown")
+                else if (command == "BtnDown")
                 {
                     if (WindowManager.Instance.GetContentcontrol(WindowManager.EWindowType.MainWindow) is MainWindow mainWindow2)
                     {
                         mainWindow2.WindowState = WindowState.Minimized;
                     }
                 }
-                else if (a == "BtnClose")
+                else if (command == "BtnClose")
                 {
                     App.OnLauncherClose();
                 }
-                else if (a == "Option")
+                else if (command == "Option")
                 {
                     if (WindowManager.Instance.GetContentcontrol(WindowManager.EWindowType.MainWindow) is MainWindow mainWindowCtrl)
                     {
@@ -514,11 +508,11 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
                         };
                         // ShowDialog blocks until the options popup closes; its result is not
                         // used.
-                        bool? flag = popupOption.ShowDialog();
+                        popupOption.ShowDialog();
                         popupOption.Close();
                     }
                 }
-                else if (a.Equals("BtnCommunity"))
+                else if (command.Equals("BtnCommunity"))
                 {
                     if (!CommunityPopupOpen)
                     {
@@ -531,8 +525,7 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
         {
             if (n != null)
             {
-                string uRL = n.ToString();
-                OpenBrowser(uRL);
+                OpenBrowser(n.ToString());
             }
         });
         PopupClosed = new Command_Base(delegate (object n)
@@ -696,16 +689,10 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
         // The token input is the machine name followed by a dash-free GUID, so each launch
         // produces a new instance ID and a new token.
         string instanceId = Guid.NewGuid().ToString().Replace("-", "");
-        string text = Environment.MachineName + instanceId;
-        StringBuilder data = new StringBuilder(text);
+        StringBuilder data = new StringBuilder(Environment.MachineName + instanceId);
         // The capacity of 64 matches the hex length of a SHA-256 digest, 32 bytes written as 64
         // characters, which the native function fills.
         StringBuilder outdata = new StringBuilder(64);
-
-        string currentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-
-        string fileName = "SHA256.dll";
-        string fullPath = Path.Combine(currentDirectory, fileName);
 
         // A missing or broken native library ends the launch with a popup before any file is
         // written or any process is started.
@@ -733,7 +720,7 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
         }
 
         string dx = "-dx11";
-        string text2 = Path.Combine(MirUtil.GetRootPath(), Properties.Resources.ClientRunPath, App.LauncherData.execname + ".exe");
+        string clientPath = Path.Combine(MirUtil.GetRootPath(), Properties.Resources.ClientRunPath, App.LauncherData.execname + ".exe");
         if (App.GetGraphicEngine() == GraphicEngine.DirectX12)
         {
             dx = "-dx12";
@@ -743,7 +730,7 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
         // The client gets only the file name, so it must look for the file in its own folder;
         // MakeCommandLineFile writes it there.
         string arguments = $"-GM=0 -CmdLauncherFile={commandLineFile}";
-        ProcessChecker.RunClient(iRunIndex - 1, text2, arguments, ClientExited);
+        ProcessChecker.RunClient(iRunIndex - 1, clientPath, arguments, ClientExited);
 
         // The button state is changed after RunClient has already been called, so these early
         // returns only skip disabling the button, not the launch.
@@ -791,8 +778,8 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
                 DispatcherTimer timerCheckVer = new DispatcherTimer();
                 timerCheckVer.Tick += delegate
                 {
-                    App.LAUNCHER_STATUS lauchStatus = App.LauncherStatus;
-                    if (lauchStatus == App.LAUNCHER_STATUS.NeedClientInstall || lauchStatus == App.LAUNCHER_STATUS.NeedUpdate || lauchStatus == App.LAUNCHER_STATUS.Complete)
+                    App.LAUNCHER_STATUS launchStatus = App.LauncherStatus;
+                    if (launchStatus == App.LAUNCHER_STATUS.NeedClientInstall || launchStatus == App.LAUNCHER_STATUS.NeedUpdate || launchStatus == App.LAUNCHER_STATUS.Complete)
                     {
                         timerCheckVer.Stop();
                         _checkVersionOnly = false;
@@ -825,8 +812,8 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
     /// </summary>
     private string MakeCommandLineFile(string Token, string InstanceId, int ClientIdx, string DX)
     {
-        string text = "CommandLine.txt";
-        string text2 = Path.Combine(MirUtil.GetRootPath(), Properties.Resources.ClientRunPath, App.LauncherData.execname, text);
+        string fileName = "CommandLine.txt";
+        string filePath = Path.Combine(MirUtil.GetRootPath(), Properties.Resources.ClientRunPath, App.LauncherData.execname, fileName);
 
         int clientMainVersion = App.GetClientMainVersion();
         int clientSubVersion = App.GetClientSubVersion();
@@ -842,21 +829,21 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
         // into separate arguments.
         string contents = $"-LauncherToken={Token} -LaunchGameInstanceID={InstanceId} -ClientIndex={ClientIdx} {DX} -ClientMainVersion={clientMainVersion} -ClientSubVersion={clientSubVersion} -BundleURL=\"{bundleURL}\" -AuthURL=\"{authURL}\" -BannerURL=\"{bannerURL}\" -TDChannelCode={tdChannelCode} -QKProductCode={qkProductCode} -QKOpenId={qkOpenID} -QKLoginURL=\"{qkLoginURL}\" -QKChannelCode={qkChannelCode}";
 
-        File.WriteAllText(text2, contents);
-        return text;
+        File.WriteAllText(filePath, contents);
+        return fileName;
     }
 
     private string UTF82EUCKR(string strUTF8)
     {
-        ASCIIEncoding aSCIIEncoding = new ASCIIEncoding();
-        byte[] bytes = Encoding.Convert(Encoding.UTF8, Encoding.GetEncoding(aSCIIEncoding.CodePage), Encoding.UTF8.GetBytes(strUTF8));
-        return aSCIIEncoding.GetString(bytes);
+        ASCIIEncoding asciiEncoding = new ASCIIEncoding();
+        byte[] bytes = Encoding.Convert(Encoding.UTF8, Encoding.GetEncoding(asciiEncoding.CodePage), Encoding.UTF8.GetBytes(strUTF8));
+        return asciiEncoding.GetString(bytes);
     }
 
     private string EUCKR2UTF8(string strEUCKR)
     {
-        ASCIIEncoding aSCIIEncoding = new ASCIIEncoding();
-        byte[] bytes = Encoding.Convert(Encoding.GetEncoding(aSCIIEncoding.CodePage), Encoding.UTF8, Encoding.GetEncoding(aSCIIEncoding.CodePage).GetBytes(strEUCKR));
+        ASCIIEncoding asciiEncoding = new ASCIIEncoding();
+        byte[] bytes = Encoding.Convert(Encoding.GetEncoding(asciiEncoding.CodePage), Encoding.UTF8, Encoding.GetEncoding(asciiEncoding.CodePage).GetBytes(strEUCKR));
         return Encoding.UTF8.GetString(bytes);
     }
 
@@ -869,20 +856,20 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
             return "";
         }
 
-        int num = 0;
-        while (Marshal.ReadByte(ptr, num) != 0)
+        int length = 0;
+        while (Marshal.ReadByte(ptr, length) != 0)
         {
-            num++;
+            length++;
         }
 
-        if (num == 0)
+        if (length == 0)
         {
             return "";
         }
 
-        byte[] array = new byte[num];
-        Marshal.Copy(ptr, array, 0, num);
-        return Encoding.UTF8.GetString(array);
+        byte[] bytes = new byte[length];
+        Marshal.Copy(ptr, bytes, 0, length);
+        return Encoding.UTF8.GetString(bytes);
     }
 
     public int LastUpdateMainVersion
@@ -977,76 +964,76 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
         }
         catch (Exception)
         {
-            App.ShowCommonPopup($"{RegionManager.GetString(38)}", PopupCommon.ButtonType.BtnOne);
+            App.ShowCommonPopup(RegionManager.GetString(38), PopupCommon.ButtonType.BtnOne);
             Failed_GetLauncherVersion();
         }
     }
 
     private void UpdateJVParams(JObject obj)
     {
-        string objectString = MirUtil.GetObject(obj, "Launcher_URL");
+        string serverValue = MirUtil.GetObject(obj, "Launcher_URL");
         // Each value replaces the stored one only when the server sends a non-empty value that
         // differs, so an empty field keeps the current setting.
-        if (objectString.Length > 0 && objectString != App.GetLauncherURL())
+        if (serverValue.Length > 0 && serverValue != App.GetLauncherURL())
         {
-            App.SetLauncherURL(objectString);
-            MirUtil.WRITE_LOG("Launcher Update LauncherURL = " + objectString);
+            App.SetLauncherURL(serverValue);
+            MirUtil.WRITE_LOG("Launcher Update LauncherURL = " + serverValue);
         }
 
-        objectString = MirUtil.GetObject(obj, "Bundle_URL");
-        if (objectString.Length > 0 && objectString != App.GetBundleURL())
+        serverValue = MirUtil.GetObject(obj, "Bundle_URL");
+        if (serverValue.Length > 0 && serverValue != App.GetBundleURL())
         {
-            App.SetBundleURL(objectString);
-            MirUtil.WRITE_LOG("Launcher Update BundleURL = " + objectString);
+            App.SetBundleURL(serverValue);
+            MirUtil.WRITE_LOG("Launcher Update BundleURL = " + serverValue);
         }
 
-        objectString = MirUtil.GetObject(obj, "Auth_URL");
-        if (objectString.Length > 0 && objectString != App.GetAuthURL())
+        serverValue = MirUtil.GetObject(obj, "Auth_URL");
+        if (serverValue.Length > 0 && serverValue != App.GetAuthURL())
         {
-            App.SetAuthURL(objectString);
-            MirUtil.WRITE_LOG("Launcher Update AuthURL = " + objectString);
+            App.SetAuthURL(serverValue);
+            MirUtil.WRITE_LOG("Launcher Update AuthURL = " + serverValue);
         }
 
-        objectString = MirUtil.GetObject(obj, "Banner_URL");
-        if (objectString.Length > 0 && objectString != App.GetBannerURL())
+        serverValue = MirUtil.GetObject(obj, "Banner_URL");
+        if (serverValue.Length > 0 && serverValue != App.GetBannerURL())
         {
-            App.SetBannerURL(objectString);
-            MirUtil.WRITE_LOG("Launcher Update BannerURL = " + objectString);
+            App.SetBannerURL(serverValue);
+            MirUtil.WRITE_LOG("Launcher Update BannerURL = " + serverValue);
         }
 
-        objectString = MirUtil.GetObject(obj, "Td_Channel_Code");
-        if (objectString.Length > 0 && objectString != App.GetTDChannelCode())
+        serverValue = MirUtil.GetObject(obj, "Td_Channel_Code");
+        if (serverValue.Length > 0 && serverValue != App.GetTDChannelCode())
         {
-            App.SetTDChannelCode(objectString);
-            MirUtil.WRITE_LOG("Launcher Update TDChannelCode = " + objectString);
+            App.SetTDChannelCode(serverValue);
+            MirUtil.WRITE_LOG("Launcher Update TDChannelCode = " + serverValue);
         }
 
-        objectString = MirUtil.GetObject(obj, "Qk_Product_Code");
-        if (objectString.Length > 0 && objectString != App.GetQKProductCode())
+        serverValue = MirUtil.GetObject(obj, "Qk_Product_Code");
+        if (serverValue.Length > 0 && serverValue != App.GetQKProductCode())
         {
-            App.SetQKProductCode(objectString);
-            MirUtil.WRITE_LOG("Launcher Update QKProductCode = " + objectString);
+            App.SetQKProductCode(serverValue);
+            MirUtil.WRITE_LOG("Launcher Update QKProductCode = " + serverValue);
         }
 
-        objectString = MirUtil.GetObject(obj, "Qk_Open_Id");
-        if (objectString.Length > 0 && objectString != App.GetQKOpenId())
+        serverValue = MirUtil.GetObject(obj, "Qk_Open_Id");
+        if (serverValue.Length > 0 && serverValue != App.GetQKOpenId())
         {
-            App.SetQKOpenId(objectString);
-            MirUtil.WRITE_LOG("Launcher Update QKOpenId = " + objectString);
+            App.SetQKOpenId(serverValue);
+            MirUtil.WRITE_LOG("Launcher Update QKOpenId = " + serverValue);
         }
 
-        objectString = MirUtil.GetObject(obj, "Qk_Login_URL");
-        if (objectString.Length > 0 && objectString != App.GetQKLoginURL())
+        serverValue = MirUtil.GetObject(obj, "Qk_Login_URL");
+        if (serverValue.Length > 0 && serverValue != App.GetQKLoginURL())
         {
-            App.SetQKLoginURL(objectString);
-            MirUtil.WRITE_LOG("Launcher Update QKLoginURL = " + objectString);
+            App.SetQKLoginURL(serverValue);
+            MirUtil.WRITE_LOG("Launcher Update QKLoginURL = " + serverValue);
         }
 
-        objectString = MirUtil.GetObject(obj, "Qk_Channel_Code");
-        if (objectString.Length > 0 && objectString != App.GetQKChannelCode())
+        serverValue = MirUtil.GetObject(obj, "Qk_Channel_Code");
+        if (serverValue.Length > 0 && serverValue != App.GetQKChannelCode())
         {
-            App.SetQKChannelCode(objectString);
-            MirUtil.WRITE_LOG("Launcher Update QKChannelCode = " + objectString);
+            App.SetQKChannelCode(serverValue);
+            MirUtil.WRITE_LOG("Launcher Update QKChannelCode = " + serverValue);
         }
     }
 
@@ -1057,14 +1044,13 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
             if (api.ResultString != "-1")
             {
                 JObject jObject = JObject.Parse(api.ResultString);
-                if (int.Parse(jObject["Code"]!.ToString()) == 200)
+                if (int.Parse(jObject["Code"].ToString()) == 200)
                 {
                     UpdateJVParams(jObject);
-                    int num = int.Parse(MirUtil.GetObject(jObject, "LauncherVersion"));
-                    string objectString = MirUtil.GetObject(jObject, "FileData");
+                    int serverLauncherVersion = int.Parse(MirUtil.GetObject(jObject, "LauncherVersion"));
                     // A server version equal to or lower than the local one lets startup continue;
                     // only a higher server version starts the self-update.
-                    if (num <= App.GetLauncherVersion())
+                    if (serverLauncherVersion <= App.GetLauncherVersion())
                     {
                         App.LauncherStatus = App.LAUNCHER_STATUS.GetVersion;
                     }
@@ -1077,38 +1063,38 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
                             MirUtil.ForceCloseProcess(Properties.Resources.LauncherUpdaterName);
                             // The updater is copied to a temporary folder and run from there,
                             // which keeps the files in the updater folder free for it to replace.
-                            string text2 = Path.Combine(MirUtil.GetLauncherInstallPath(), "updater");
-                            string text3 = Path.Combine(MirUtil.GetLauncherInstallPath(), "updater_temp");
-                            MirUtil.WRITE_LOG("updater : " + text2);
-                            MirUtil.WRITE_LOG("updater_temp : " + text3);
-                            if (!Directory.Exists(text3))
+                            string updaterPath = Path.Combine(MirUtil.GetLauncherInstallPath(), "updater");
+                            string updaterTempPath = Path.Combine(MirUtil.GetLauncherInstallPath(), "updater_temp");
+                            MirUtil.WRITE_LOG("updater : " + updaterPath);
+                            MirUtil.WRITE_LOG("updater_temp : " + updaterTempPath);
+                            if (!Directory.Exists(updaterTempPath))
                             {
-                                Directory.CreateDirectory(text3);
+                                Directory.CreateDirectory(updaterTempPath);
                             }
 
                             Thread.Sleep(10);
-                            if (Directory.Exists(text2))
+                            if (Directory.Exists(updaterPath))
                             {
-                                string[] files = Directory.GetFiles(text2);
-                                foreach (string text4 in files)
+                                string[] files = Directory.GetFiles(updaterPath);
+                                foreach (string file in files)
                                 {
-                                    string fileName = Path.GetFileName(text4);
-                                    string destFileName = Path.Combine(text3, fileName);
-                                    File.Copy(text4, destFileName, overwrite: true);
+                                    string fileName = Path.GetFileName(file);
+                                    string destFileName = Path.Combine(updaterTempPath, fileName);
+                                    File.Copy(file, destFileName, overwrite: true);
                                 }
                             }
 
                             Thread.Sleep(10);
-                            string text5 = Path.Combine(text3, Properties.Resources.LauncherUpdaterName + ".exe");
+                            string updaterFilePath = Path.Combine(updaterTempPath, Properties.Resources.LauncherUpdaterName + ".exe");
                             // The updater receives the host URL of the request that just
                             // succeeded, so it talks to the same server the launcher used.
                             string arguments = "-StartLauncher -PatchApiUrl=\"" + api.Hosturl + "\"";
-                            MirUtil.WRITE_LOG("updaterFilePath : " + text5);
+                            MirUtil.WRITE_LOG("updaterFilePath : " + updaterFilePath);
                             try
                             {
-                                if (File.Exists(text5))
+                                if (File.Exists(updaterFilePath))
                                 {
-                                    ProcessStartInfo startInfo = new ProcessStartInfo(text5, arguments);
+                                    ProcessStartInfo startInfo = new ProcessStartInfo(updaterFilePath, arguments);
                                     startInfo.CreateNoWindow = true;
                                     startInfo.RedirectStandardOutput = false;
                                     // Shell execute is turned off here, so the runas verb set
@@ -1123,13 +1109,13 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
                                 }
                                 else
                                 {
-                                    MirUtil.WRITE_LOG("Error Not Found Launcher Updater Path = " + text5);
-                                    throw new Exception("Not Found Launcher Updater Path = " + text5);
+                                    MirUtil.WRITE_LOG("Error Not Found Launcher Updater Path = " + updaterFilePath);
+                                    throw new Exception("Not Found Launcher Updater Path = " + updaterFilePath);
                                 }
                             }
-                            catch (Exception ex2)
+                            catch (Exception ex)
                             {
-                                App.ShowCommonPopup(ex2.Message, PopupCommon.ButtonType.BtnOne);
+                                App.ShowCommonPopup(ex.Message, PopupCommon.ButtonType.BtnOne);
                                 App.OnLauncherClose();
                             }
                         });
@@ -1137,23 +1123,21 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
                 }
                 else
                 {
-                    string objectString2 = MirUtil.GetObject(jObject, "Code");
-                    string objectString3 = MirUtil.GetObject(jObject, "Msg");
-                    App.ShowCommonPopup($"{objectString2}\n{objectString3}", PopupCommon.ButtonType.BtnOne);
+                    string code = MirUtil.GetObject(jObject, "Code");
+                    string msg = MirUtil.GetObject(jObject, "Msg");
+                    App.ShowCommonPopup($"{code}\n{msg}", PopupCommon.ButtonType.BtnOne);
                     Failed_GetLauncherVersion();
                 }
             }
             else
             {
-                string text = $"{string.Format(RegionManager.GetString(48), api.ErrorMsg)}";
-                App.ShowCommonPopup(text, PopupCommon.ButtonType.BtnOne);
+                App.ShowCommonPopup(string.Format(RegionManager.GetString(48), api.ErrorMsg), PopupCommon.ButtonType.BtnOne);
                 Failed_GetLauncherVersion();
             }
         }
         catch (Exception ex)
         {
-            string text = $"{string.Format(RegionManager.GetString(48), ex.Message)}";
-            App.ShowCommonPopup(text, PopupCommon.ButtonType.BtnOne);
+            App.ShowCommonPopup(string.Format(RegionManager.GetString(48), ex.Message), PopupCommon.ButtonType.BtnOne);
             Failed_GetLauncherVersion();
         }
     }
@@ -1168,24 +1152,24 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
         try
         {
             CallApi callApi = MirUtil.CreateWorker(Application.Current, "/getGameVersion.json", App.SYDENO_GAME_INDEX, App.GetLauncherURL(), null);
-            callApi.ResultEvent += RunWorkerGetVertionCompleted;
+            callApi.ResultEvent += RunWorkerGetVersionCompleted;
             callApi.DoCallGetAsync();
         }
         catch (Exception)
         {
-            App.ShowCommonPopup($"{RegionManager.GetString(38)}", PopupCommon.ButtonType.BtnOne);
+            App.ShowCommonPopup(RegionManager.GetString(38), PopupCommon.ButtonType.BtnOne);
             App.LauncherStatus = App.LAUNCHER_STATUS.GetVersion;
         }
     }
 
-    private void RunWorkerGetVertionCompleted(CallApi api)
+    private void RunWorkerGetVersionCompleted(CallApi api)
     {
         try
         {
             if (api.ResultString != "-1")
             {
                 JObject jObject = JObject.Parse(api.ResultString);
-                if (int.Parse(jObject["Code"]!.ToString()) == 200)
+                if (int.Parse(jObject["Code"].ToString()) == 200)
                 {
                     LastUpdateMainVersion = int.Parse(MirUtil.GetObject(jObject, "GameMainVersion"));
                     LastUpdateSubVersion = int.Parse(MirUtil.GetObject(jObject, "GameSubVersion"));
@@ -1193,9 +1177,9 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
                 }
                 else
                 {
-                    string objectString = MirUtil.GetObject(jObject, "Code");
-                    string objectString2 = MirUtil.GetObject(jObject, "Msg");
-                    App.ShowCommonPopup($"{objectString}\n{objectString2}", PopupCommon.ButtonType.BtnOne);
+                    string code = MirUtil.GetObject(jObject, "Code");
+                    string msg = MirUtil.GetObject(jObject, "Msg");
+                    App.ShowCommonPopup($"{code}\n{msg}", PopupCommon.ButtonType.BtnOne);
                     App.LauncherStatus = App.LAUNCHER_STATUS.GetVersion;
                 }
             }
@@ -1238,40 +1222,40 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
 
     private string GetMode()
     {
-        string text = "";
+        string mode = "";
         try
         {
             // A missing "mode" setting falls back to "Release", giving "ReleaseGameVersion".
-            text = ConfigurationManager.AppSettings["mode"]!;
+            mode = ConfigurationManager.AppSettings["mode"];
         }
         catch (Exception ex)
         {
             Console.WriteLine(ex.ToString());
         }
 
-        if (text == null || text.Length == 0)
+        if (mode == null || mode.Length == 0)
         {
-            text = "Release";
+            mode = "Release";
         }
 
-        text += "GameVersion";
-        Console.WriteLine("Launche Mode : " + text);
-        return text;
+        mode += "GameVersion";
+        Console.WriteLine("Launche Mode : " + mode);
+        return mode;
     }
 
     public void OnStartUpdate()
     {
         // The first three characters give the drive root, for example "D:\" from "D:\Game\"; this
         // expects a path that starts with a drive letter.
-        string text = MirUtil.GetRootPath().Substring(0, 3);
-        long diskFreeSpace = MirUtil.GetDiskFreeSpace(text);
-        // If the resource value does not parse, result stays 0 and the check below only stops the
-        // update when the free space is 0 or less.
-        int.TryParse(Properties.Resources.MinDiskSpaceSizeValue, out int result);
-        if (result >= diskFreeSpace)
+        string driveRoot = MirUtil.GetRootPath().Substring(0, 3);
+        long diskFreeSpace = MirUtil.GetDiskFreeSpace(driveRoot);
+        // If the resource value does not parse, minDiskSpace stays 0 and the check below only stops
+        // the update when the free space is 0 or less.
+        int.TryParse(Properties.Resources.MinDiskSpaceSizeValue, out int minDiskSpace);
+        if (minDiskSpace >= diskFreeSpace)
         {
-            string hippoString = string.Format(RegionManager.GetString(36), Properties.Resources.StrMinDiskSpaceSize);
-            App.ShowCommonPopup(hippoString, PopupCommon.ButtonType.BtnOne, delegate
+            string message = string.Format(RegionManager.GetString(36), Properties.Resources.StrMinDiskSpaceSize);
+            App.ShowCommonPopup(message, PopupCommon.ButtonType.BtnOne, delegate
             {
             });
             App.LauncherStatus = App.LAUNCHER_STATUS.NeedUpdate;
@@ -1315,8 +1299,8 @@ public class MainViewModel : ViewModelBase, INotifyPropertyChanged
     {
         if (sender is Process process)
         {
-            int num = ProcessChecker.ExitClient(process.Id);
-            if (num == 0)
+            int slot = ProcessChecker.ExitClient(process.Id);
+            if (slot == 0)
             {
                 BtnEnableFirst = true;
             }
