@@ -112,9 +112,9 @@ internal struct AtomicInt
     {
         lock (fl.aqo)
         {
-            int num = fc.apg(current) + 1;
-            current = fc.apg(num);
-            return num;
+            int updated = fc.apg(current) + 1;
+            current = fc.apg(updated);
+            return updated;
         }
     }
 
@@ -122,9 +122,9 @@ internal struct AtomicInt
     {
         lock (fl.aqo)
         {
-            int num = fc.apg(current) - 1;
-            current = fc.apg(num);
-            return num;
+            int updated = fc.apg(current) - 1;
+            current = fc.apg(updated);
+            return updated;
         }
     }
 
@@ -132,9 +132,9 @@ internal struct AtomicInt
     {
         lock (fl.aqo)
         {
-            int num = fc.apg(current) + amount;
-            current = fc.apg(num);
-            return num;
+            int updated = fc.apg(current) + amount;
+            current = fc.apg(updated);
+            return updated;
         }
     }
 

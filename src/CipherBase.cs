@@ -35,17 +35,17 @@ internal abstract partial class CipherBase : Transform
     /// </summary>
     public virtual int ProcessBytes(byte[] input, int offset, int length, byte[] output, int outputOffset)
     {
-        byte[] array = ProcessBytes(input, offset, length);
-        if (array == null)
+        byte[] processed = ProcessBytes(input, offset, length);
+        if (processed == null)
         {
             return 0;
         }
-        if (outputOffset + array.Length > output.Length)
+        if (outputOffset + processed.Length > output.Length)
         {
             throw new BufferException(hg.awm(-1963949469));
         }
-        array.CopyTo(output, outputOffset);
-        return array.Length;
+        processed.CopyTo(output, outputOffset);
+        return processed.Length;
     }
 
     public virtual byte[] Decrypt(byte[] input)
@@ -59,13 +59,13 @@ internal abstract partial class CipherBase : Transform
     /// </summary>
     public virtual int Finish(byte[] output, int outputOffset)
     {
-        byte[] array = Finish();
-        if (outputOffset + array.Length > output.Length)
+        byte[] finalBytes = Finish();
+        if (outputOffset + finalBytes.Length > output.Length)
         {
             throw new BufferException(hg.awm(-1963949469));
         }
-        array.CopyTo(output, outputOffset);
-        return array.Length;
+        finalBytes.CopyTo(output, outputOffset);
+        return finalBytes.Length;
     }
 
     public virtual int Decrypt(byte[] input, byte[] output, int outputOffset)
@@ -79,8 +79,8 @@ internal abstract partial class CipherBase : Transform
     /// </summary>
     public virtual int Decrypt(byte[] input, int offset, int length, byte[] output, int outputOffset)
     {
-        int num = ProcessBytes(input, offset, length, output, outputOffset);
-        num += Finish(output, outputOffset + num);
-        return num;
+        int written = ProcessBytes(input, offset, length, output, outputOffset);
+        written += Finish(output, outputOffset + written);
+        return written;
     }
 }

@@ -17,8 +17,7 @@ internal sealed class InstanceCache
         {
             throw new ArgumentNullException();
         }
-        object obj = syncRoot;
-        lock (obj)
+        lock (syncRoot)
         {
             // The dictionary is created lazily inside the lock, so concurrent first calls all see
             // the same table.

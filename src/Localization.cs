@@ -62,23 +62,22 @@ public sealed class Localization
     {
         GetLanguages().Clear();
         CultureInfo currentCulture = CultureInfo.CurrentCulture;
-        int num = 0;
+        int detectedIndex = 0;
         using (StringReader stringReader = new StringReader(n.kd()))
         {
             stringReader.ReadLine().Split(',');
-            string text;
-            while ((text = stringReader.ReadLine()) != null)
+            string line;
+            while ((line = stringReader.ReadLine()) != null)
             {
-                string[] array = text.Split(',');
+                string[] cells = line.Split(',');
                 he language = new he();
-                string s = array[0];
-                language.avx(array[1]);
-                language.avy(array[2]);
+                language.avx(cells[1]);
+                language.avy(cells[2]);
                 // Compares the culture's two-letter code with column 1. With no match the index
                 // stays 0.
                 if (currentCulture.TwoLetterISOLanguageName == language.avx())
                 {
-                    num = int.Parse(s) - 1;
+                    detectedIndex = int.Parse(cells[0]) - 1;
                 }
                 GetLanguages().Add(language);
             }
@@ -87,7 +86,7 @@ public sealed class Localization
         // applied.
         if (k.jf.wt == 999)
         {
-            k.jf.wt = num;
+            k.jf.wt = detectedIndex;
         }
         LoadMessages(CurrentLanguageName());
     }
@@ -95,40 +94,40 @@ public sealed class Localization
     public static void LoadMessages(string languageName)
     {
         GetMessages().Clear();
-        string text;
+        string message;
         using (StringReader stringReader = new StringReader(n.bdt()))
         {
-            // Columns are matched by header name. When no header matches, num equals the column
-            // count and only rows with extra fields are used.
-            string[] array = stringReader.ReadLine().Split(',');
-            int num = 0;
-            while (num < array.Length && !languageName.Equals(array[num]))
+            // Columns are matched by header name. When no header matches, column equals the
+            // column count and only rows with extra fields are used.
+            string[] header = stringReader.ReadLine().Split(',');
+            int column = 0;
+            while (column < header.Length && !languageName.Equals(header[column]))
             {
-                num++;
+                column++;
             }
-            string text2;
-            while ((text2 = stringReader.ReadLine()) != null)
+            string line;
+            while ((line = stringReader.ReadLine()) != null)
             {
                 Regex regex = new Regex(hg.awm(-1963942340));
-                string[] array2 = regex.Split(text2);
-                if (array2.Length == 0)
+                string[] cells = regex.Split(line);
+                if (cells.Length == 0)
                 {
                     continue;
                 }
-                int key = int.Parse(array2[0]);
-                if (array2.Length > num)
+                int key = int.Parse(cells[0]);
+                if (cells.Length > column)
                 {
-                    text = array2[num];
+                    message = cells[column];
                     // An empty translation falls back to column 1.
-                    if (text.Equals(string.Empty))
+                    if (message.Equals(string.Empty))
                     {
-                        text = array2[1];
+                        message = cells[1];
                     }
-                    text = text.Replace(hg.awm(-1963942393), hg.awm(-1963942388));
-                    text = text.TrimStart('"');
-                    text = text.TrimEnd('"');
+                    message = message.Replace(hg.awm(-1963942393), hg.awm(-1963942388));
+                    message = message.TrimStart('"');
+                    message = message.TrimEnd('"');
                     // Dictionary.Add throws on a repeated id.
-                    GetMessages().Add(key, text);
+                    GetMessages().Add(key, message);
                 }
             }
         }
